@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SetBtPromoButton : MonoBehaviour
+{
+    public Button button;
+    public Sprite btSprite;
+    private string urlmarket;
+
+
+
+    // Use this for initialization
+    void Start()
+    {
+        // The remote picture and URL are used only when there is a network and server data is
+        // complete. Otherwise the sprite stays as it is.
+        if (MonoSingleton<GameServicesLib>.instance.hasNetwork &&
+            MonoSingleton<GameServicesLib>.instance.serverDataCompleted == true)
+        {
+            urlmarket = MonoSingleton<GameServicesLib>.instance.AutoPromoMarketUrl;
+            Texture2D tex = MonoSingleton<GameServicesLib>.instance.loadedtexture.texture;
+            // The sprite covers the whole texture, with a centred pivot.
+            btSprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            button.image.sprite = btSprite;
+            Debug.Log("Network Loading External promo pic");
+        }
+        else
+        {
+            urlmarket = MonoSingleton<GameServicesLib>.instance.defaultMarketUrl;
+        }
+        // The lambda captures this local copy.
+        string urlTmp = urlmarket;
+        button.onClick.AddListener(() => OpenUrl(urlTmp));
+
+    }
+
+    void OpenUrl(string url)
+    {
+        Application.OpenURL(url);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
