@@ -33,6 +33,7 @@ public class LoadingManager : MonoBehaviour {
 		// duration.
 		background.canvasRenderer.SetAlpha(fadeIn ? 0f : 1f);
 		background.CrossFadeAlpha(fadeIn ? 1f : 0f, duration, false);
+		StartCoroutine(DisableCanvas());
 	}
 	
 	IEnumerator DisableCanvas() {

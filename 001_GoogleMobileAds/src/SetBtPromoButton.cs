@@ -12,6 +12,14 @@ public class SetBtPromoButton : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        UpdateBtPromo();
+        // The listener reads urlmarket at each click, so an update of the promo link is followed.
+        button.onClick.AddListener(() => OpenUrl(urlmarket));
+    }
+
+    // Also sent by GameServicesLib once the promo picture has arrived.
+    void UpdateBtPromo()
+    {
         // The remote picture and URL are used only when there is a network and server data is
         // complete. Otherwise the sprite stays as it is.
         if (MonoSingleton<GameServicesLib>.instance.hasNetwork &&
@@ -28,10 +36,6 @@ public class SetBtPromoButton : MonoBehaviour
         {
             urlmarket = MonoSingleton<GameServicesLib>.instance.defaultMarketUrl;
         }
-        // The lambda captures this local copy.
-        string urlTmp = urlmarket;
-        button.onClick.AddListener(() => OpenUrl(urlTmp));
-
     }
 
     void OpenUrl(string url)

@@ -29,6 +29,7 @@ public class SimpleCutCamera : MonoBehaviour {
 			camera.enabled = true;//switch on the cutscene camera
             cam.enabled = false;//switch off the main camera
 			activeCUT = true;//Cutscene sets to TRUE
+			_levelManager.SendMessage("CutCamScreenshot");
 		}
 		
 	}
