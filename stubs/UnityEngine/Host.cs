@@ -176,7 +176,7 @@ namespace UnityEngine
 			waking = null;
 			built.ForEach(Wake);
 			if (!first)
-				Broadcast("OnLevelWasLoaded", index);
+				Broadcast("OnLevelWasLoaded", index, false);
 		}
 
 		internal static void Kill(Object o)
@@ -224,10 +224,11 @@ namespace UnityEngine
 				WakeTree(child.gameObject);
 		}
 
-		static void Broadcast(string message, object value = null)
+		/// <summary>Sends the message to each running script; by default to those that have started only.</summary>
+		static void Broadcast(string message, object value = null, bool startedOnly = true)
 		{
 			foreach (MonoBehaviour m in Scripts())
-				if (Running(m))
+				if (Running(m) && (m.started || !startedOnly))
 					Call(m, message, value, out _);
 		}
 
