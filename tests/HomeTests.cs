@@ -51,6 +51,7 @@ public class HomeTests
 		Host.Step();
 		Assert.Single(GameObject.FindGameObjectsWithTag("LoadingManager"));
 		Assert.Single(GameObject.FindGameObjectsWithTag("MenuCanvasManager"));
+		Assert.Single(Host.Objects, g => g.name == "GameManager");
 		Assert.True(Get<Canvas>("MenuCanvas").enabled);
 		Assert.True(NoError());
 	}

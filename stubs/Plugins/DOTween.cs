@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-	public enum Ease { Linear, OutElastic, OutBounce, OutCirc }
+	public enum Ease { OutElastic = 1, OutBounce, OutCirc }
 
 	public class Tweener
 	{
@@ -53,8 +53,6 @@ namespace DG.Tweening
 		{
 			switch (ease)
 			{
-				case Ease.OutCirc:
-					return (float)Math.Sqrt(1 - (t - 1) * (t - 1));
 				case Ease.OutElastic:
 					return t <= 0 || t >= 1 ? t : (float)(Math.Pow(2, -10 * t) * Math.Sin((t * 10 - 0.75) * 2 * Math.PI / 3) + 1);
 				case Ease.OutBounce:
@@ -66,6 +64,8 @@ namespace DG.Tweening
 					if (t < 2.5f / d)
 						return n * (t -= 2.25f / d) * t + 0.9375f;
 					return n * (t -= 2.625f / d) * t + 0.984375f;
+				case Ease.OutCirc:
+					return (float)Math.Sqrt(1 - (t - 1) * (t - 1));
 				default:
 					return t;
 			}

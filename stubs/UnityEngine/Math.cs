@@ -131,8 +131,8 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 	public enum LogType { Error, Warning = 2, Log }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum TouchPhase { Began, Ended = 3 }
+	public enum ScaleMode { StretchToFill }
 	public enum TextureFormat { RGB24 = 3 }
 
 	public enum KeyCode
