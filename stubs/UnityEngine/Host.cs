@@ -272,10 +272,10 @@ namespace UnityEngine
 		{
 			Routine r = new Routine { owner = owner, body = body };
 			routines.Add(r);
-			Step(r);
+			Advance(r);
 		}
 
-		static void Step(Routine r)
+		static void Advance(Routine r)
 		{
 			try
 			{
@@ -299,14 +299,22 @@ namespace UnityEngine
 		static void Resume(bool endOfFrame)
 		{
 			foreach (Routine r in routines.ToArray())
-			{
-				object wait = r.body.Current;
 				if (r.owner.destroyed)
 					routines.Remove(r);
-				else if (endOfFrame ? wait is WaitForEndOfFrame : r.frame < frame && !(wait is WaitForEndOfFrame)
-					&& (wait is WaitForSeconds ? r.due <= Time.time : wait is WWW www ? www.isDone : !(wait is AsyncOperation a) || a.isDone))
-					Step(r);
-			}
+				else if (Due(r, endOfFrame))
+					Advance(r);
+		}
+
+		/// <summary>WaitForEndOfFrame resumes at the end of the frame; the rest from the next frame on, once
+		/// the time has come or the request or load is done.</summary>
+		static bool Due(Routine r, bool endOfFrame)
+		{
+			object wait = r.body.Current;
+			if (endOfFrame || wait is WaitForEndOfFrame)
+				return endOfFrame && wait is WaitForEndOfFrame;
+			if (r.frame == frame)
+				return false;
+			return wait is WaitForSeconds ? r.due <= Time.time : wait is WWW www ? www.isDone : !(wait is AsyncOperation a) || a.isDone;
 		}
 
 		/// <summary>Moves the bodies by their velocity and sends OnTriggerEnter/Exit when a body's position
