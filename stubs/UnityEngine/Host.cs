@@ -99,8 +99,9 @@ namespace UnityEngine
 				}
 			Physics();
 			Broadcast("Update");
+			invokes.RemoveAll(i => i.owner.destroyed);
 			foreach (Invocation i in invokes.ToArray())
-				if (i.at <= Time.time && invokes.Contains(i) && !i.owner.destroyed)
+				if (i.at <= Time.time && invokes.Contains(i))
 				{
 					i.at += i.repeat;
 					if (i.repeat < 0)
