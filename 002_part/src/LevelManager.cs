@@ -457,7 +457,9 @@ public class LevelManager : MonoBehaviour
 		
 		yield return new WaitForSeconds(1);
 		
-		// The scale is restored before hiding so the next message starts from its original size.
+		// The tween is stopped and the scale restored before hiding so the next message starts from
+		// its original size.
+		t.transform.DOKill();
 		t.transform.localScale = saveScale ;
 		
 		t.transform.gameObject.SetActive(false);

@@ -1,4 +1,4 @@
-// Stand-in for the DOTween plugin (DG.Tweening): DOScale and DOLocalMoveY with SetEase and SetDelay.
+// Stand-in for the DOTween plugin (DG.Tweening): DOScale and DOLocalMoveY with SetEase and SetDelay, and DOKill.
 // A tween runs from the value at its start to the end value over its duration after its delay, shaped by
 // its ease, advanced each frame by a hidden [DOTween] object; it stops when its target is gone.
 using System;
@@ -89,6 +89,8 @@ namespace DG.Tweening
 			return tween;
 		}
 
+		internal static void Kill(Transform target) => tweens.RemoveAll(t => t.target == target);
+
 		void Update()
 		{
 			foreach (Tweener tween in tweens.ToArray())
@@ -99,6 +101,8 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
+		public static void DOKill(this Transform target) => DOTweenComponent.Kill(target);
+
 		public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) => DOTweenComponent.Add(new Tweener
 		{
 			target = target, to = endValue, duration = duration,
