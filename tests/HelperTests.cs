@@ -91,8 +91,8 @@ public class HelperTests
 		Assert.Equal(0.2f, g.transform.position.y, 4);
 		Assert.Equal(0.707f, g.transform.up.x, 3);
 		Swipe(new Vector2(640, 360), new Vector2(540, 260));
-		Assert.Equal(0.707f, g.transform.up.x, 3);
-		Assert.Equal(-0.707f, g.transform.up.y, 3);
+		Assert.Equal(-0.707f, g.transform.up.x, 3);
+		Assert.Equal(0.707f, g.transform.up.y, 3);
 	}
 
 	static void Swipe(Vector2 from, Vector2 to)

@@ -274,6 +274,8 @@ public class HomeTests
 		string intent = World.Log.Single(l => l.Contains("startActivity"));
 		Assert.Contains("ACTION_SEND", intent);
 		Assert.Contains("file:///" + path, intent);
+		Assert.Contains("setType(image/jpeg)", intent);
+		Assert.DoesNotContain("text/plain", intent);
 		Assert.Contains("EXTRA_TEXT, Score : 1500", intent);
 		Assert.True(NoError());
 	}

@@ -42,10 +42,16 @@ public class FPSDisplay : MonoBehaviour
         {
             float fps = accum / frames;
 
-            // Example: nbDecimal 1 gives "f1", so "59.8".
-            sFPS = fps.ToString("f" + Mathf.Clamp(nbDecimal, 0, 10));
-            // Update the color
-            color = (fps >= 30) ? Color.green : ((fps >= 10) ? Color.yellow : Color.red);
+            // No frame drawn yet (the first pass runs inside Start): nothing to show.
+            if (frames > 0)
+            {
+                // Example: nbDecimal 1 gives "f1", so "59.8".
+                sFPS = fps.ToString("f" + Mathf.Clamp(nbDecimal, 0, 10));
+                // Update the color
+                color = (fps >= 30) ? Color.green : ((fps >= 10) ? Color.yellow : Color.red);
+                if (updateColor)
+                    txt.color = color;
+            }
 
             // The reset makes each reading cover only the last frequency seconds.
             accum = 0.0F;

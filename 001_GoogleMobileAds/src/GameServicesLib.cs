@@ -103,6 +103,7 @@ public class GameServicesLib : MonoSingleton<GameServicesLib>
 				
 				if(postScoreToRankMode){
 					postScoreToRankMode=false;	
+					submitScore(lastRankScore);
 				}
 				
             });
@@ -183,7 +184,8 @@ public class GameServicesLib : MonoSingleton<GameServicesLib>
     {
 		
 		if(!HasNetworkConnection){
-			lastRankScore=score;
+			lastRankScore=leaderboardId+"/"+score;
+			postScoreToRankMode=true;
 			ReCheckConnection();
 			return;
 		}
@@ -616,7 +618,7 @@ public class GameServicesLib : MonoSingleton<GameServicesLib>
                 AutoPromoPicture = arr[2];
                 CurrentAdNetwork = arr[3];
                 ModeAgressif = arr[4];
-                Delayvar = float.Parse(arr[5]);
+                Delayvar = float.Parse(arr[5], System.Globalization.CultureInfo.InvariantCulture);
             
                 Frequence = int.Parse(arr[6]);
              
@@ -791,7 +793,7 @@ public class GameServicesLib : MonoSingleton<GameServicesLib>
         yield return new WaitForSeconds(2f);
 
 
-        if (www.error != null)
+        if (www.error != null || !www.isDone)
         {
             HasNetworkConnection = false;
         }
@@ -931,10 +933,15 @@ public class GameServicesLib : MonoSingleton<GameServicesLib>
         screenshot.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         screenshot.Apply(false);
 
+        screenshotCamera.targetTexture = saveRT;
+        RenderTexture.active = saveRTActive;
+        Destroy(renderTex);
+
         Debug.Log("wtf");
 
 
         imageToPost = screenshot.EncodeToPNG();
+        Destroy(screenshot);
         yield return new WaitForSeconds(.2f);
 
     }
@@ -976,7 +983,6 @@ public class GameServicesLib : MonoSingleton<GameServicesLib>
                 intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
                 intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
                 // Setting the text
-                intentObject.Call<AndroidJavaObject>("setType", "text/plain");
 
                 
 	                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), message);

@@ -44,15 +44,17 @@ public class SwipRotate : MonoBehaviour {
                         float swipeValue = Mathf.Sign(t.position.y - startPos.y);
                         if (swipeValue > 0)
                         {
-                            // Each rotation is 45 degrees about the local back axis.
+                            // Each rotation is 45 degrees about the local back axis, the other way
+                            // for the opposite swipe.
                             this.transform.Rotate(Vector3.back * 45);
 
                         } else if (swipeValue < 0){
-                            this.transform.Rotate(Vector3.back * 45);
+                            this.transform.Rotate(Vector3.forward * 45);
                         }
                     }
                     // The horizontal check is independent, so a diagonal swipe past both
-                    // thresholds rotates twice, 90 degrees in total.
+                    // thresholds rotates twice: 90 degrees in total, or none when the two turn
+                    // opposite ways.
                     float swipeDistX = (new Vector3(t.position.x, 0, 0) - new Vector3(startPos.x, 0, 0)).magnitude;
                     if (swipeDistX > minSwipeDistX)
                     {
@@ -62,7 +64,7 @@ public class SwipRotate : MonoBehaviour {
                             this.transform.Rotate(Vector3.back * 45);
 
                         } else if (swipeValue < 0){
-                            this.transform.Rotate(Vector3.back * 45);
+                            this.transform.Rotate(Vector3.forward * 45);
                         }
                     }
                     break;
