@@ -22,11 +22,11 @@ public class SetBtPromoButton : MonoBehaviour
     {
         // The remote picture and URL are used only when there is a network and server data is
         // complete. Otherwise the sprite stays as it is.
-        if (MonoSingleton<GameServicesLib>.instance.hasNetwork &&
-            MonoSingleton<GameServicesLib>.instance.serverDataCompleted == true)
+        if (GameServicesLib.instance.hasNetwork &&
+            GameServicesLib.instance.serverDataCompleted == true)
         {
-            urlmarket = MonoSingleton<GameServicesLib>.instance.AutoPromoMarketUrl;
-            Texture2D tex = MonoSingleton<GameServicesLib>.instance.loadedtexture.texture;
+            urlmarket = GameServicesLib.instance.AutoPromoMarketUrl;
+            Texture2D tex = GameServicesLib.instance.loadedtexture.texture;
             // The sprite covers the whole texture, with a centred pivot.
             btSprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             button.image.sprite = btSprite;
@@ -34,7 +34,7 @@ public class SetBtPromoButton : MonoBehaviour
         }
         else
         {
-            urlmarket = MonoSingleton<GameServicesLib>.instance.defaultMarketUrl;
+            urlmarket = GameServicesLib.instance.defaultMarketUrl;
         }
     }
 

@@ -11,7 +11,7 @@ public class SetItemButton : MonoBehaviour
     {
         // The id is copied once, so later edits to itemName leave the purchase unchanged.
         string productId = itemName;
-        itemButton.onClick.AddListener(() => MonoSingleton<ButtonActionManager>.instance.Purchase(productId));
+        itemButton.onClick.AddListener(() => ButtonActionManager.instance.Purchase(productId));
     }
 
     // Update is called once per frame

@@ -10,8 +10,8 @@ public class SetShareButton : MonoBehaviour
     {
         shareButton.onClick.AddListener(() => {
             // The page is logged before the share sheet opens.
-            MonoSingleton<GameServicesLib>.instance.LogPage("native share");
-            MonoSingleton<ButtonActionManager>.instance.PostWithNativeShare();
+            GameServicesLib.instance.LogPage("native share");
+            ButtonActionManager.instance.PostWithNativeShare();
         });
     }
 
