@@ -21,12 +21,12 @@ public class Desactivate : MonoBehaviour {
 		t.x = r;
 		p[i].transform.position = t;
 		
-		(p[i].GetComponent(typeof(CarControl)) as CarControl).enabled = false;
-		(p[i].GetComponent(typeof(CarSettings)) as CarSettings).enabled = false;
-		(p[i].GetComponent(typeof(CarDamage)) as CarDamage).enabled = false;
-		(p[i].GetComponent(typeof(CarVisuals)) as CarVisuals).enabled = false;
-		(p[i].GetComponent(typeof(CarSound)) as CarSound).enabled = false;
-		(p[i].GetComponent(typeof(CarExternalInput)) as CarExternalInput).enabled = false;
+		p[i].GetComponent<CarControl>().enabled = false;
+		p[i].GetComponent<CarSettings>().enabled = false;
+		p[i].GetComponent<CarDamage>().enabled = false;
+		p[i].GetComponent<CarVisuals>().enabled = false;
+		p[i].GetComponent<CarSound>().enabled = false;
+		p[i].GetComponent<CarExternalInput>().enabled = false;
 		
 		CarX++;    
 		}

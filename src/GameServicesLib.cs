@@ -515,7 +515,7 @@ public class GameServicesLib : MonoSingleton<GameServicesLib>
         yield return new WaitForEndOfFrame();
 
         Camera screenCam = GameObject.Find("ScreenshotCam").GetComponent<Camera>();
-        object[] args = new object[] { (int)screenCam.pixelWidth, (int)screenCam.pixelHeight, screenCam, message };
+        object[] args = new object[] { screenCam.pixelWidth, screenCam.pixelHeight, screenCam, message };
         postToFacebookNow = true;
 
         StartCoroutine("TakeScreenshot", args);

@@ -103,11 +103,11 @@ public class LevelManager : MonoBehaviour
 		Transform xSpawnPoint = SpawnContainer.GetChild( UnityEngine.Random.Range(0,SpawnContainer.transform.childCount));
 		TheCar =  (Transform)Instantiate(carPrefabs [SelectedCar],xSpawnPoint.transform.position, xSpawnPoint.transform.rotation);
 		TheCar.name = "Car";
-		CarScript = (CarControl)TheCar.GetComponent (typeof(CarControl));
-		CarVisu = (CarVisuals)TheCar.GetComponent(typeof(CarVisuals));
+		CarScript = TheCar.GetComponent<CarControl>();
+		CarVisu = TheCar.GetComponent<CarVisuals>();
 		// Input stays off here; the car starts moving once the countdown sets Ctlr.Started.
 		CarScript.readUserInput  = false ;
-		CarBody = (Rigidbody)TheCar.GetComponent (typeof(Rigidbody));
+		CarBody = TheCar.GetComponent<Rigidbody>();
 		GameObject.Find("Camera").SendMessage("SetTarget",TheCar.Find ("CamTarget"));
 		BroadCastToAll("StartCutCam","CutCam");
 		
@@ -213,7 +213,7 @@ public class LevelManager : MonoBehaviour
 		int totalScore =(int) (Score + TotalDriftDistance*20+ crashscore);
 
 		
-		if(_scoreScreenShot != null)((TextMesh)_scoreScreenShot.GetComponent(typeof(TextMesh))).text = "Score : "+ totalScore.ToString();
+		if(_scoreScreenShot != null)_scoreScreenShot.GetComponent<TextMesh>().text = "Score : "+ totalScore.ToString();
 		else Debug.Log("scoreScreenShot is null");
 		
 		
