@@ -33,7 +33,7 @@ public class FPSDisplay : MonoBehaviour
         // frames.
         accum += Time.timeScale / Time.deltaTime;
         ++frames;
-        txt.text = string.Empty + sFPS;
+        txt.text = sFPS;
     }
 
     IEnumerator FPS()

@@ -600,8 +600,7 @@ public class GameServicesLib : MonoSingleton<GameServicesLib>
         {
             hasNetwork = true;
             Debug.Log("J'air récupérer les data serveur");
-            string ts = www.text;
-            string[] arr = ts.Split(new string[] { "###" }, StringSplitOptions.None);
+            string[] arr = www.text.Split(new string[] { "###" }, StringSplitOptions.None);
             isPersonalAdsInit = true;
 
             int ij = 0;

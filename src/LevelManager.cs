@@ -115,8 +115,7 @@ public class LevelManager : MonoBehaviour
 		int randomM = UnityEngine.Random.Range(0,Musiques.Length);
 		Debug.Log("Jouer zik "+randomM);
 		
-		AudioSource m = Musiques[randomM];
-		m.enabled = true;
+		Musiques[randomM].enabled = true;
 		
 	}
 	
@@ -286,9 +285,8 @@ public class LevelManager : MonoBehaviour
 			Score += scoreIncrement;
 			updateScore();
 
-			float val = 0.95f;
 			Color turnColor = PowerDriftIndicator.color;
-			turnColor.a =  val;
+			turnColor.a =  0.95f;
     		PowerDriftIndicator.color = turnColor ; 
 			
 			
@@ -304,9 +302,8 @@ public class LevelManager : MonoBehaviour
 		
 		if(carSpeed < driftScoreLimit || CarVisu.drifting < 0.25f)
 		{
-			float val = 0.15f;
 			Color turnColor = PowerDriftIndicator.color;
-			turnColor.a =  val;
+			turnColor.a =  0.15f;
     		PowerDriftIndicator.color = turnColor ; 
 			
 			CurrentDriftDistance = 0;
@@ -350,7 +347,7 @@ public class LevelManager : MonoBehaviour
 		Vector3 saveScale = t.transform.localScale;
 		
 		t.transform.localScale = new Vector3(0,0,0);
-		t.transform.DOScale(new Vector3(saveScale.x,saveScale.y,saveScale.z), 1.15f).SetEase(Ease.OutBounce);
+		t.transform.DOScale(saveScale, 1.15f).SetEase(Ease.OutBounce);
 	}
 	
 	public virtual IEnumerator zoomandhide(Transform t)
@@ -425,8 +422,7 @@ public class LevelManager : MonoBehaviour
 	/// method.
 	/// </summary>
 	public virtual void BroadCastToAll(string message,string t){
-       	GameObject[] go = null;
-		go = GameObject.FindGameObjectsWithTag(t);
+       	GameObject[] go = GameObject.FindGameObjectsWithTag(t);
 		foreach (GameObject g in go) {
 			g.SendMessage (message);
 		}

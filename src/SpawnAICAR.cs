@@ -47,8 +47,7 @@ public class SpawnAICAR : MonoBehaviour {
                 // Resources/CivileCars.
                 MyCar = Instantiate(Resources.Load("CivileCars/CivileCar_" + RandomCar, typeof(GameObject))) as GameObject;
                 Transform MyChild = transform.GetChild(Part * CcarSpawned);
-                Vector3 Temppos = MyChild.transform.position;
-                MyCar.transform.position = (Temppos);
+                MyCar.transform.position = MyChild.position;
                 MyCar.transform.LookAt(transform.GetChild(Part * CcarSpawned + 1));
                 AiScript = MyCar.GetComponent<SmartAICar2_3>();
                 AiScript.MyWay = transform;

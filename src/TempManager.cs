@@ -62,9 +62,7 @@ public class TempManager : MonoSingleton<TempManager> {
 	void Update(){
 		if(started){
 			// Progress runs from 0 to 1; for example 0.456 shows "Loading\n46%".
-			float progress=async.progress;
-			float p= progress * 100;
-			loadingTEXT.text="Loading\n"+ Mathf.RoundToInt(p) +"%";
+			loadingTEXT.text="Loading\n"+ Mathf.RoundToInt(async.progress * 100) +"%";
 		}
 	}
 	
