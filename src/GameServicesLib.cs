@@ -862,7 +862,7 @@ public class GameServicesLib : MonoSingleton<GameServicesLib>
 			Debug.Log("set texture to post begin");
             yield return new WaitForSeconds(3f);
 					planeImage.renderer.material.mainTexture = textureToPost;
-			planeImage.renderer.material.mainTextureScale = new Vector2(1,1);
+			planeImage.renderer.material.mainTextureScale = Vector2.one;
 
 
 

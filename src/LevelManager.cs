@@ -150,16 +150,16 @@ public class LevelManager : MonoBehaviour
 		
 		InvokeRepeating("ZoomLayer",0,0.05f);
 		// Each number restarts from unit scale so the zoom applies to each step on its own.
-		chronoText.transform.localScale = new Vector3(1,1,1);
+		chronoText.transform.localScale = Vector3.one;
 		chronoText.text = "3";
 		yield return new WaitForSeconds(0.75f);
-		chronoText.transform.localScale = new Vector3(1,1,1);
+		chronoText.transform.localScale = Vector3.one;
 		chronoText.text = "2";
 		yield return new WaitForSeconds(0.75f);
-		chronoText.transform.localScale = new Vector3(1,1,1);
+		chronoText.transform.localScale = Vector3.one;
 		chronoText.text = "1";
 		yield return new WaitForSeconds(0.75f);
-		chronoText.transform.localScale = new Vector3(1,1,1);
+		chronoText.transform.localScale = Vector3.one;
 		chronoText.text = "GO !";
 		Ctlr.Started = true ;
 		yield return new WaitForSeconds(0.75f);	
@@ -346,7 +346,7 @@ public class LevelManager : MonoBehaviour
 	{
 		Vector3 saveScale = t.transform.localScale;
 		
-		t.transform.localScale = new Vector3(0,0,0);
+		t.transform.localScale = Vector3.zero;
 		t.transform.DOScale(saveScale, 1.15f).SetEase(Ease.OutBounce);
 	}
 	

@@ -13,7 +13,7 @@ public class ResizeGUI : MonoBehaviour
 	public virtual void Start()
 	{
 		// Scale is set to zero; the GUITexture is then sized only through pixelInset in pixels.
-		transform.localScale = new Vector4(0,0,0,0);
+		transform.localScale = Vector3.zero;
 		// Remember the original values of the GUI texture
 		imageWidth  = (int) guiTexture.pixelInset.width;
 		imageHeight = (int) guiTexture.pixelInset.height;
