@@ -19,7 +19,7 @@ public class ControllerJS : MonoBehaviour {
 	public bool ForceJoystick;
 	
 	public float smoothTime = 1.2f;		// Blending time 
-	private float yVelocity;
+	private float vxVelocity;
 	public void Reset () {
 		vx = 0;
 		vy = 0;
@@ -82,7 +82,7 @@ public class ControllerJS : MonoBehaviour {
 									if (vgoal == 0) {
 											vx =0;
 									} else {
-										vx = Mathf.SmoothDamp (vx, vgoal, ref yVelocity, smoothTime);
+										vx = Mathf.SmoothDamp (vx, vgoal, ref vxVelocity, smoothTime);
 									}
 								}
 							} else { 

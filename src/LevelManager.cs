@@ -100,8 +100,8 @@ public class LevelManager : MonoBehaviour
 		Debug.Log("SelectedCar "+SelectedCar);
 		// Random.Range with ints excludes the upper bound, so any child of SpawnContainer can be
 		// picked and an empty container fails here.
-		Transform xSpawnPoint = SpawnContainer.GetChild( UnityEngine.Random.Range(0,SpawnContainer.transform.childCount));
-		TheCar =  (Transform)Instantiate(carPrefabs [SelectedCar],xSpawnPoint.transform.position, xSpawnPoint.transform.rotation);
+		Transform spawnPoint = SpawnContainer.GetChild( UnityEngine.Random.Range(0,SpawnContainer.transform.childCount));
+		TheCar =  (Transform)Instantiate(carPrefabs [SelectedCar],spawnPoint.transform.position, spawnPoint.transform.rotation);
 		TheCar.name = "Car";
 		CarScript = TheCar.GetComponent<CarControl>();
 		CarVisu = TheCar.GetComponent<CarVisuals>();
@@ -190,10 +190,10 @@ public class LevelManager : MonoBehaviour
 		TimeLeft--; 
 		if(TimeLeft <1 ) { TimeLeft = 0 ; Debug.Log("Fin du chrono");CancelInvoke("Timer");Ctlr.StopCar() ; StartCoroutine(ShowEndLevel()); }
 		 // Integer division gives whole minutes, e.g. 125 shows as 02:05.
-		 string minutes = string.Format("{0:00}:{1:00}", Mathf.Floor(TimeLeft /60),TimeLeft %60);
+		 string clock = string.Format("{0:00}:{1:00}", Mathf.Floor(TimeLeft /60),TimeLeft %60);
 		
 		//				Countdown 
-		TimeText.text =minutes ;
+		TimeText.text =clock ;
 	}
 	
 	

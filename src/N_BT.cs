@@ -22,7 +22,7 @@ public class N_BT : MonoBehaviour
         });
     }
 
-    public void send(string s, string F, int p)
+    public void send(string receiver, string func, int value)
     {
             // The receiver is looked up by name on every click, and every component on it with a
             // method named Func gets the call.
