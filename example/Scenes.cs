@@ -1,5 +1,5 @@
 // The scenes as their scene files would hold them: only the objects the scripts find by name or tag and
-// the components of the game's jobs, with their inspector fields set. Art is a blank placeholder.
+// the components the scripts use, with their inspector fields set. Art is a blank placeholder.
 using UnityEngine;
 using UnityEngine.UI;
 

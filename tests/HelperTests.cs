@@ -1,4 +1,4 @@
-// Jobs 27-34: the helper scripts, each on an object as a scene would hold it.
+// The helper scripts, each on an object as a scene would hold it.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Jobs 1-15: TempHome and the online services.
+// TempHome and the online services.
 using System.IO;
 using System.Linq;
 using GooglePlayGames;

@@ -1,4 +1,4 @@
-// Jobs 16-26: the drift level, with the garage's line-up.
+// The drift level, with the garage's line-up.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
